@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Xml;
+namespace Talsatec.Internationalisation
+{
+    class Country : IEquatable<Country>, IEquatable<string>
+    {
+        public static implicit operator Country(string src)
+        {
+            return new Country(src);
+        }
+
+        private string mCode;
+        private Dictionary<string, string> mItems = new Dictionary<string, string>();
+
+        public Country() { }
+
+        public Country(string code)
+        {
+            mCode = code;
+        }
+
+        public string this[string key]
+        {
+            get
+            {
+                // Throws KeyNotFoundException for a missing key.
+                return mItems[key];
+            }
+        }
+
+        public bool Contains(string key)
+        {
+            return mItems.ContainsKey(key);
+        }
+
+        public void Load(XmlTextReader reader)
+        {
+            mItems.Clear();
+            mCode = reader.GetAttribute("code");
+            // ReadInnerXml returns the item's content as markup and moves the reader past that
+            // element, so the loop goes on only while the next node is another item. Whitespace is
+            // dropped by the reader settings, so items must be adjacent.
+            if (reader.ReadToDescendant("item"))
+            {
+                do
+                {
+                    string key = reader.GetAttribute("key");
+                    // Inner XML is kept unescaped, so entities and child markup appear in the text
+                    // as written.
+                    string value = reader.ReadInnerXml();
+                    // A key repeated within one country makes Add throw and halts loading.
+                    mItems.Add(key, value);
+                }
+                while (reader.Name == "item");
+            }
+        }
+
+        #region IEquatable<Country> Members
+
+        public bool Equals(Country other)
+        {
+            return this.mCode.Equals(other.mCode);
+        }
+
+        public bool Equals(string other)
+        {
+            return mCode.Equals(other);
+        }
+
+        #endregion
+    }
+}
