@@ -38,7 +38,7 @@ namespace Talsatec.Internationalisation
         {
             mItems.Clear();
             mCode = reader.GetAttribute("code");
-            // ReadInnerXml returns the item's content as markup and moves the reader past that
+            // ReadElementContentAsString returns the item's text and moves the reader past that
             // element, so the loop goes on only while the next node is another item. Whitespace is
             // dropped by the reader settings, so items must be adjacent.
             if (reader.ReadToDescendant("item"))
@@ -46,9 +46,8 @@ namespace Talsatec.Internationalisation
                 do
                 {
                     string key = reader.GetAttribute("key");
-                    // Inner XML is kept unescaped, so entities and child markup appear in the text
-                    // as written.
-                    string value = reader.ReadInnerXml();
+                    // The value is the item's text, with entities such as &amp; resolved.
+                    string value = reader.ReadElementContentAsString();
                     // A key repeated within one country makes Add throw and halts loading.
                     mItems.Add(key, value);
                 }

@@ -115,6 +115,19 @@ namespace Talsatec.Internationalisation.Tests
         }
 
         [Fact]
+        public void ItemTextHasItsEntitiesResolved()
+        {
+            I18N i18n = new I18N(File(
+                "<internationalisation><language code=\"en\" defaultcountry=\"GB\"><country code=\"GB\">" +
+                "<item key=\"next\">Next ></item><item key=\"fish\">Fish &amp; Chips</item>" +
+                "<item key=\"okButton\">&amp;OK</item>" +
+                "</country></language></internationalisation>"), "en-GB");
+            Assert.Equal("Next >", i18n["next"]);
+            Assert.Equal("Fish & Chips", i18n["fish"]);
+            Assert.Equal("&OK", i18n["okButton"]);
+        }
+
+        [Fact]
         public void LookupsThrowForAnAbsentKeyOrLanguage()
         {
             Assert.Throws<KeyNotFoundException>(() => new I18N(File(LanguageFile), "en-GB")["helpButton"]);
