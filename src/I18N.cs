@@ -69,13 +69,15 @@ namespace Talsatec.Internationalisation
                 {
                     string[] ks = mLocale.Split('-');
                     // IndexOf matches the string through the implicit conversion to Language and
-                    // IEquatable<Language>; an unlisted language gives -1 and the list access
-                    // throws.
-                    c = mLanguages[mLanguages.IndexOf(ks[0])][ks[1]];
+                    // IEquatable<Language>; an unlisted language gives -1 and so an empty country,
+                    // which holds no keys.
+                    int index = mLanguages.IndexOf(ks[0]);
+                    c = index < 0 ? new Country() : mLanguages[index][ks[1]];
                 }
                 else
                 {
-                    c = mLanguages[mLanguages.IndexOf(mLocale)].DefaultCountry;
+                    int index = mLanguages.IndexOf(mLocale);
+                    c = index < 0 ? new Country() : mLanguages[index].DefaultCountry;
                 }
                 // Throws when the key is absent; call Contains first to avoid that.
                 return c[key];
@@ -93,11 +95,13 @@ namespace Talsatec.Internationalisation
             if (mLocale.Contains("-"))
             {
                 string[] ks = mLocale.Split('-');
-                c = mLanguages[mLanguages.IndexOf(ks[0])][ks[1]];
+                int index = mLanguages.IndexOf(ks[0]);
+                c = index < 0 ? new Country() : mLanguages[index][ks[1]];
             }
             else
             {
-                c = mLanguages[mLanguages.IndexOf(mLocale)].DefaultCountry;
+                int index = mLanguages.IndexOf(mLocale);
+                c = index < 0 ? new Country() : mLanguages[index].DefaultCountry;
             }
             return c.Contains(key);
         }
@@ -122,11 +126,13 @@ namespace Talsatec.Internationalisation
             if (mLocale.Contains("-"))
             {
                 string[] ks = mLocale.Split('-');
-                c = mLanguages[mLanguages.IndexOf(ks[0])][ks[1]];
+                int index = mLanguages.IndexOf(ks[0]);
+                c = index < 0 ? new Country() : mLanguages[index][ks[1]];
             }
             else
             {
-                c = mLanguages[mLanguages.IndexOf(mLocale)].DefaultCountry;
+                int index = mLanguages.IndexOf(mLocale);
+                c = index < 0 ? new Country() : mLanguages[index].DefaultCountry;
             }
             Apply(control, applyToChildren, c);
         }

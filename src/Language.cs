@@ -25,16 +25,16 @@ namespace Talsatec.Internationalisation
                 if (index < 0)
                 {
                     // An unknown country falls back to the default country; if the default itself
-                    // is not listed, the result is null, which the caller then dereferences. The
+                    // is not listed, the result is an empty country, which holds no keys. The
                     // recursion stops after one step because the second call is made with the
                     // default code.
-                    if (!code.Equals(mDefaultCountry))
+                    if (!string.Equals(code, mDefaultCountry))
                     {
                         return this[mDefaultCountry];
                     }
                     else
                     {
-                        return null;
+                        return new Country();
                     }
                 }
                 return mCountries[index];

@@ -131,7 +131,15 @@ namespace Talsatec.Internationalisation.Tests
         public void LookupsThrowForAnAbsentKeyOrLanguage()
         {
             Assert.Throws<KeyNotFoundException>(() => new I18N(File(LanguageFile), "en-GB")["helpButton"]);
-            Assert.Throws<ArgumentOutOfRangeException>(() => new I18N(File(LanguageFile), "fr-FR")["okButton"]);
+            Assert.Throws<KeyNotFoundException>(() => new I18N(File(LanguageFile), "fr-FR")["okButton"]);
+            Assert.False(new I18N(File(LanguageFile), "fr").Contains("okButton"));
+            using (Form form = new Form())
+            {
+                form.Name = "MainForm";
+                form.Text = "unchanged";
+                new I18N(File(LanguageFile), "fr-FR").Apply(form);
+                Assert.Equal("unchanged", form.Text);
+            }
         }
     }
 }
