@@ -150,9 +150,9 @@ namespace Talsatec.Internationalisation
             {
                 // Recurses through the whole control tree with the same country, so a nested
                 // container and its children are translated in one call.
-                foreach (Control mControl in control.Controls)
+                foreach (Control child in control.Controls)
                 {
-                    this.Apply(mControl, true, country);
+                    this.Apply(child, true, country);
                 }
             }
         }
