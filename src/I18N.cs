@@ -67,12 +67,12 @@ namespace Talsatec.Internationalisation
                 // more hyphens uses only the first two parts.
                 if (mLocale.Contains("-"))
                 {
-                    string[] ks = mLocale.Split('-');
+                    string[] parts = mLocale.Split('-');
                     // IndexOf matches the string through the implicit conversion to Language and
                     // IEquatable<Language>; an unlisted language gives -1 and so an empty country,
                     // which holds no keys.
-                    int index = mLanguages.IndexOf(ks[0]);
-                    c = index < 0 ? new Country() : mLanguages[index][ks[1]];
+                    int index = mLanguages.IndexOf(parts[0]);
+                    c = index < 0 ? new Country() : mLanguages[index][parts[1]];
                 }
                 else
                 {
@@ -94,9 +94,9 @@ namespace Talsatec.Internationalisation
             Country c;
             if (mLocale.Contains("-"))
             {
-                string[] ks = mLocale.Split('-');
-                int index = mLanguages.IndexOf(ks[0]);
-                c = index < 0 ? new Country() : mLanguages[index][ks[1]];
+                string[] parts = mLocale.Split('-');
+                int index = mLanguages.IndexOf(parts[0]);
+                c = index < 0 ? new Country() : mLanguages[index][parts[1]];
             }
             else
             {
@@ -125,9 +125,9 @@ namespace Talsatec.Internationalisation
             Country c;
             if (mLocale.Contains("-"))
             {
-                string[] ks = mLocale.Split('-');
-                int index = mLanguages.IndexOf(ks[0]);
-                c = index < 0 ? new Country() : mLanguages[index][ks[1]];
+                string[] parts = mLocale.Split('-');
+                int index = mLanguages.IndexOf(parts[0]);
+                c = index < 0 ? new Country() : mLanguages[index][parts[1]];
             }
             else
             {
