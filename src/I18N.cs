@@ -35,8 +35,7 @@ namespace Talsatec.Internationalisation
         /// <param name="languageFile">The XML language file.</param>
         public I18N(Stream languageFile)
         {
-            CultureInfo ci = CultureInfo.CurrentUICulture;
-            mLocale = ci.Name;
+            mLocale = CultureInfo.CurrentUICulture.Name;
             this.LoadLanguageFile(languageFile);
 
         }
